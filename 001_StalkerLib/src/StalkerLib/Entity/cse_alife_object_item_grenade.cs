@@ -1,0 +1,6 @@
+namespace StalkerLib.Entity
+{
+    class cse_alife_item_grenade : cse_alife_item
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace StalkerLib {
+	internal static class StringHelper {
+		public static string ReverseString(string s) {
+			char[] charArray = s.ToCharArray();
+			Array.Reverse(charArray);
+			return new string(charArray);
+		}
+	}
+}

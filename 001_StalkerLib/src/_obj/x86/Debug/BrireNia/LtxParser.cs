@@ -1,0 +1,10 @@
+namespace StalkerLib
+{
+    class LtxParser
+    {
+        public LtxParser(string filename)
+        {
+            
+        }
+    }
+}

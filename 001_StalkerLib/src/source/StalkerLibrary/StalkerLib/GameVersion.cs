@@ -1,0 +1,10 @@
+namespace StalkerLib
+{
+    public enum GameVersion
+    {
+        Unknown,
+        SoC,
+        Cs,
+        CoP,
+    }
+}

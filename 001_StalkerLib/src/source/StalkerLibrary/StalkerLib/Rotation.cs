@@ -1,0 +1,7 @@
+namespace StalkerLib
+{
+    public struct Rotation
+    {
+        public float yaw, pitch, roll;
+    }
+}

@@ -1,0 +1,7 @@
+namespace StalkerLib
+{
+    public struct rgba32
+    {
+        public uint color;
+    }
+}

@@ -1,6 +1,4 @@
 using System;
-using Nini.Ini;
-using Nini.Config;
 
 namespace StalkerLib
 {

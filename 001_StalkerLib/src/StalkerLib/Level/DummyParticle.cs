@@ -32,5 +32,9 @@ namespace StalkerLib {
 				c.Close();
 			}
 		}
+
+		public virtual void Save(Writer w) {
+			w.w_bytes(this.Body);
+		}
 	}
 }

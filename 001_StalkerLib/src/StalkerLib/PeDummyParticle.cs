@@ -106,7 +106,6 @@ namespace StalkerLib
 							if(Actions[j] == null)
 								throw new Exception("unknown action type");
 
-							i++;
 							j++;
 						}
 					}

@@ -36,7 +36,7 @@ namespace StalkerLib.Tests
 
         static readonly byte[] Group = Cat(Chunk(1, U16(3)), Chunk(2, Sz("g")), Chunk(3, U32(1), Sz("a")));
 
-        static readonly byte[] ParticlesXr = Cat(Chunk(1, U16(1)),
+        internal static readonly byte[] ParticlesXr = Cat(Chunk(1, U16(1)),
             Chunk(3, Chunk(0, EffectA), Chunk(1, EffectB)), Chunk(4, Chunk(0, Group)));
 
         [Fact]

@@ -9,7 +9,7 @@ namespace StalkerLib
     {
         public BinaryReader Reader;
 
-        private Stack<long> _chunkEnds;
+        private Stack<Chunk> _openChunks;
 
         static ChunkedFile()
         {
@@ -19,7 +19,7 @@ namespace StalkerLib
         public ChunkedFile(string fileName)
         {
             Reader = new BinaryReader(new FileStream(fileName, FileMode.Open, FileAccess.Read), Encoding.GetEncoding(1251));
-            _chunkEnds = new Stack<long>();
+            _openChunks = new Stack<Chunk>();
         }
 
         public Chunk OpenChunk()
@@ -29,13 +29,13 @@ namespace StalkerLib
                 return null;
             }
             Chunk c = new Chunk(Reader.ReadUInt32(), Reader.ReadUInt32(), Reader);
-            _chunkEnds.Push(Reader.BaseStream.Position + c.Size);
+            _openChunks.Push(c);
             return c;
         }
 
         public void CloseChunk()
         {
-            Reader.BaseStream.Position = _chunkEnds.Pop();
+            _openChunks.Pop().Close();
         }
 
         public void Dispose()

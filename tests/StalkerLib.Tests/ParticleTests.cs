@@ -102,6 +102,20 @@ namespace StalkerLib.Tests
         }
 
         [Fact]
+        public void Merge_PutsTheSecondFilesObjectsInPlaceOrAfterTheFirstFiles()
+        {
+            byte[] newB = Effect("b", U32(0), U32(0)), c = Effect("c", U32(0), U32(0));
+            byte[] h = Cat(Chunk(1, U16(3)), Chunk(2, Sz("h")), Chunk(3, U32(1), Sz("c")));
+            string xr = File(ParticlesXr);
+
+            StalkerLib.ParticlesLib.ParticlesLib.Merge(xr, File(Cat(Chunk(1, U16(1)),
+                Chunk(4, Chunk(0, h)), Chunk(3, Chunk(0, newB), Chunk(1, c)))));
+
+            Assert.Equal(Cat(Chunk(1, U16(1)), Chunk(3, Chunk(0, EffectA), Chunk(1, newB), Chunk(2, c)),
+                Chunk(4, Chunk(0, Group), Chunk(1, h))), System.IO.File.ReadAllBytes(xr));
+        }
+
+        [Fact]
         public void RuntimeActions_TakeTheVersionOfTheirOwnEnabledEditorAction()
         {
             byte[] effect = Effect("c",

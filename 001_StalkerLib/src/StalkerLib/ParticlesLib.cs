@@ -28,7 +28,15 @@ namespace StalkerLib.ParticlesLib {
 		/// </summary>
 		public string Name;
 
+		/// <summary>
+		/// Байты chunk'а частицы
+		/// </summary>
+		public byte[] Body;
+
 		public Particle(Reader r) {
+			long start = r.r_tell();
+			this.Body = r.r_bytes((int)r.size());
+			r.r_seek(start);
 			Chunk c;
 			while((c = r.open_chunk()) != null) {
 				switch((ChunkId)c.Index) {
@@ -78,7 +86,7 @@ namespace StalkerLib.ParticlesLib {
 		private Dictionary<string,int> Keys;
 
 		public void Load(string fileName) {
-			ChunkedFile f = new ChunkedFile(fileName);
+			using ChunkedFile f = new ChunkedFile(fileName);
 			this.Objects = new List<Particle>();
 			this.Keys = new Dictionary<string,int>();
 			while(true) {
@@ -136,7 +144,35 @@ namespace StalkerLib.ParticlesLib {
 		}
 
 		public static void Merge(string fileName1, string fileName2) {
-			
+			ParticlesLib lib = new ParticlesLib();
+			lib.Load(fileName1);
+			ParticlesLib lib2 = new ParticlesLib();
+			lib2.Load(fileName2);
+			foreach(Particle p in lib2.Objects) {
+				int index;
+				if(lib.Keys.TryGetValue(p.Name, out index)) lib.Objects[index] = p;
+				else lib.AddParticle(p);
+			}
+			using(BinaryWriter bw = new BinaryWriter(new FileStream(fileName1, FileMode.Create))) {
+				Writer w = new Writer(bw);
+				w.open_chunk((uint)ChunkId.Version);
+				w.w_u16(lib.Version);
+				w.close_chunk();
+				lib.SaveObjects(w, ChunkId.Objects, 1);
+				lib.SaveObjects(w, ChunkId.ObjectsVer3, 3);
+			}
+		}
+
+		private void SaveObjects(Writer w, ChunkId id, ushort version) {
+			w.open_chunk((uint)id);
+			uint i = 0;
+			foreach(Particle p in this.Objects) {
+				if(p.Version != version) continue;
+				w.open_chunk(i++);
+				w.w_bytes(p.Body);
+				w.close_chunk();
+			}
+			w.close_chunk();
 		}
 	}
 }

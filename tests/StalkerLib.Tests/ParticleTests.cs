@@ -130,6 +130,18 @@ namespace StalkerLib.Tests
         }
 
         [Fact]
+        public void RuntimeActions_WithoutEditorActions_AreReadInOrder()
+        {
+            byte[] effect = Cat(Chunk(1, U16(1)), Chunk(2, Sz("d")), Chunk(3, U32(100)),
+                Chunk(4, U32(2, Move, 1, 2), U32(TargetColor, 1, 2), F32(1, 2, 3, 4, 5)));
+
+            PeDummyParticle p = new PeDummyParticle(new Reader(effect));
+
+            Assert.IsType<TargetColorParticleAction>(p.Actions[1]);
+            Assert.Equal(effect, Saved(p.Save));
+        }
+
+        [Fact]
         public void ChunkedFile_OpensNestedChunksAndGivesNullAtTheEnd()
         {
             string path = File(Cat(Chunk(3, Chunk(0, U32(5)), Chunk(1, U32(6))), Chunk(4, U16(7))));

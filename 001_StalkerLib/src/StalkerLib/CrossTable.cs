@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace StalkerLib
@@ -27,6 +28,7 @@ namespace StalkerLib
             }
 
             f.CloseChunk();
+            f.Dispose();
         }
         public void ReadV9(BinaryReader r)
         {
@@ -38,7 +40,7 @@ namespace StalkerLib
         }
         public void WriteV9(BinaryWriter w)
         {
-            w.Write((uint)(48 + Edges.Length*6));
+            w.Write((uint)((_header.Version > 3 ? 48 : 16) + Edges.Length*6));
             _header.Write(w);
             for (int i = 0; i < Edges.Length; i++)
             {
@@ -51,7 +53,7 @@ namespace StalkerLib
             BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
             UInt32 vl = 0;
             w.Write(vl);
-            vl = 12 + 32;
+            vl = _header.Version > 3 ? 12u + 32 : 12;
             w.Write(vl);
             _header.Write(w);
             vl = 1;
@@ -71,7 +73,7 @@ namespace StalkerLib
             _header.Export(w);
             for (int i = 0; i < Edges.Length; i++)
             {
-                w.WriteLine("edge_{0} = {1}, {2}", i, Edges[i].Unk1, Edges[i].Distance);
+                w.WriteLine("edge_{0} = {1}, {2}", i, Edges[i].Unk1, Edges[i].Distance.ToString(CultureInfo.InvariantCulture));
             }
             w.Close();
         }
@@ -93,7 +95,7 @@ namespace StalkerLib
                 else if (l.StartsWith("edge_"))
                 {
                     string[] vals = l.Split(delim);
-                    Edges[cec++] = new Edge(Convert.ToUInt16(vals[1]), Convert.ToSingle(vals[2]));
+                    Edges[cec++] = new Edge(Convert.ToUInt16(vals[1]), Convert.ToSingle(vals[2], CultureInfo.InvariantCulture));
                 }
             }
             r.Close();

@@ -97,11 +97,11 @@ namespace StalkerLib
 
 						for(int i = 0, j = 0; j < ActionCount; ++i)
 						{
-							while(EditorActions[i].Enabled == false)
+							while(EditorActions != null && EditorActions[i].Enabled == false)
 								i++;
 
 							uint ActionType = c.Reader.r_u32();
-							Actions[j] = CreateParticleAction(ActionType, c.Reader, EditorActions[i].Version);
+							Actions[j] = CreateParticleAction(ActionType, c.Reader, EditorActions != null ? EditorActions[i].Version : 0);
 
 							if(Actions[j] == null)
 								throw new Exception("unknown action type");

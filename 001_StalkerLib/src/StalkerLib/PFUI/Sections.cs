@@ -61,8 +61,11 @@ namespace StalkerLib
             w.Write(Version);
             w.Write(EdgeCount);
             w.Write(VertexCount);
-            w.Write(LevelGuid.ToByteArray());
-            w.Write(GameGuid.ToByteArray());
+            if (Version > 3)
+            {
+                w.Write(LevelGuid.ToByteArray());
+                w.Write(GameGuid.ToByteArray());
+            }
         }
         public void Export(StreamWriter w)
         {

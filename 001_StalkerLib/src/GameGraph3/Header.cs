@@ -47,7 +47,7 @@ namespace StalkerLib.GameGraph3
 
         public void Save(BinaryWriter w)
         {
-            w.Write(Version);
+            w.Write(Version == AiVersion.AI_VERSION_3 ? (byte)AiVersion.AI_VERSION_8 : Version);
             w.Write(VertexCount);
             w.Write(EdgeCount);
             w.Write(LevelPointCount);

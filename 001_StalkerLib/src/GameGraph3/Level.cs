@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 
 namespace StalkerLib.GameGraph3
@@ -37,6 +38,8 @@ namespace StalkerLib.GameGraph3
                 }
                 LevelGuid = new System.Guid(r.ReadBytes(0x10));
             }
+            else
+                SectionName = "";
         }
 
         public void Save(BinaryWriter w)
@@ -51,6 +54,7 @@ namespace StalkerLib.GameGraph3
             w.Write(Offset.Y);
             w.Write(Offset.Z);
             w.Write(Id);
+            w.Write(new byte[3]);
 
             for (int i = 0; i < SectionName.Length; i++)
                 w.Write(SectionName[i]);
@@ -63,7 +67,7 @@ namespace StalkerLib.GameGraph3
         {
             w.WriteLine("[header]");
             w.WriteLine("level_name = {0}", Name);
-            w.WriteLine("offset = {0},{1},{2}", Offset.X, Offset.Y, Offset.Z);
+            w.WriteLine(string.Format(CultureInfo.InvariantCulture, "offset = {0},{1},{2}", Offset.X, Offset.Y, Offset.Z));
             w.WriteLine("level_id = {0}", Id);
             w.WriteLine("section_name = {0}", SectionName);
             w.WriteLine("guid = {0}", LevelGuid);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 
@@ -88,8 +89,8 @@ namespace StalkerLib.GameGraph3
 
         internal void Export(StreamWriter w)
         {
-            w.WriteLine("level_point = {0},{1},{2}", Convert.ToDouble(LevelPoint.X), Convert.ToDouble(LevelPoint.Y), Convert.ToDouble(LevelPoint.Z));
-            w.WriteLine("game_point = {0},{1},{2}", Convert.ToDouble(GamePoint.X), Convert.ToDouble(GamePoint.Y), Convert.ToDouble(GamePoint.Z));
+            w.WriteLine(string.Format(CultureInfo.InvariantCulture, "level_point = {0},{1},{2}", Convert.ToDouble(LevelPoint.X), Convert.ToDouble(LevelPoint.Y), Convert.ToDouble(LevelPoint.Z)));
+            w.WriteLine(string.Format(CultureInfo.InvariantCulture, "game_point = {0},{1},{2}", Convert.ToDouble(GamePoint.X), Convert.ToDouble(GamePoint.Y), Convert.ToDouble(GamePoint.Z)));
             w.WriteLine("level_id = {0}", LevelId);
             w.WriteLine("level_vertex_id = {0}", LevelVertexId);
             w.WriteLine("vertex_type = {0},{1},{2},{3}", Type % 256, (Type >> 8) % 256, (Type >> 16) % 256, (Type >> 24) % 256);

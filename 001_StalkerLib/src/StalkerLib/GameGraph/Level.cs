@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 
@@ -62,9 +63,9 @@ namespace StalkerLib.GameGraph
 						char[] delimiters = new char[2] { ',', ',' };
 						string[] val = pair[1].Split(delimiters);
 						Offset = new Point();
-						Offset.X = Convert.ToSingle(val[0]);
-						Offset.Y = Convert.ToSingle(val[1]);
-						Offset.Z = Convert.ToSingle(val[2]);
+						Offset.X = Convert.ToSingle(val[0], CultureInfo.InvariantCulture);
+						Offset.Y = Convert.ToSingle(val[1], CultureInfo.InvariantCulture);
+						Offset.Z = Convert.ToSingle(val[2], CultureInfo.InvariantCulture);
 						break;
 					case "level_id":
 						Id = Convert.ToByte(pair[1]);
@@ -83,7 +84,7 @@ namespace StalkerLib.GameGraph
 		public void ExportAsGgtool(StreamWriter w)
 		{
 			w.WriteLine("level_name = {0}", Name);
-			w.WriteLine("offset = {0},{1},{2}", Offset.X, Offset.Y, Offset.Z);
+			w.WriteLine(string.Format(CultureInfo.InvariantCulture, "offset = {0},{1},{2}", Offset.X, Offset.Y, Offset.Z));
 			w.WriteLine("level_id = {0}", Id);
 			w.WriteLine("section_name = {0}", SectionName);
 			w.WriteLine();
@@ -92,7 +93,7 @@ namespace StalkerLib.GameGraph
 		{
 			w.WriteLine("[header]");			
 			w.WriteLine("level_name = {0}", Name);
-			w.WriteLine("offset = {0},{1},{2}", Offset.X, Offset.Y, Offset.Z);
+			w.WriteLine(string.Format(CultureInfo.InvariantCulture, "offset = {0},{1},{2}", Offset.X, Offset.Y, Offset.Z));
 			w.WriteLine("level_id = {0}", Id);
 			w.WriteLine("section_name = {0}", SectionName);
 			w.WriteLine("guid = {0}", LevelGuid);

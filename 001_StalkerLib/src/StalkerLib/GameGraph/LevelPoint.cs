@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace StalkerLib.GameGraph
@@ -38,9 +39,9 @@ namespace StalkerLib.GameGraph
 						char[] delimiters = new char[2] { ',', ',' };
 						string[] val = pair[1].Split(delimiters);
 						Coor = new Point();
-						Coor.X = Convert.ToSingle(val[0]);
-						Coor.Y = Convert.ToSingle(val[1]);
-						Coor.Z = Convert.ToSingle(val[2]);
+						Coor.X = Convert.ToSingle(val[0], CultureInfo.InvariantCulture);
+						Coor.Y = Convert.ToSingle(val[1], CultureInfo.InvariantCulture);
+						Coor.Z = Convert.ToSingle(val[2], CultureInfo.InvariantCulture);
 						break;
 					case "level_vertex_id":
 						LevelVertexId = Convert.ToUInt32(pair[1]);
@@ -55,14 +56,14 @@ namespace StalkerLib.GameGraph
 
 		public void ExportAsGgtool(StreamWriter w)
 		{
-			w.WriteLine("point = {0},{1},{2}", Convert.ToDouble(Coor.X), Convert.ToDouble(Coor.Y), Convert.ToDouble(Coor.Z));
+			w.WriteLine(string.Format(CultureInfo.InvariantCulture, "point = {0},{1},{2}", Convert.ToDouble(Coor.X), Convert.ToDouble(Coor.Y), Convert.ToDouble(Coor.Z)));
 			w.WriteLine("level_vertex_id = {0}", LevelVertexId);
 			w.WriteLine("distance = {0}", Convert.ToDouble(Distance));
 			w.WriteLine();
 		}
 		public void Export(StreamWriter w)
 		{
-			w.WriteLine("point = {0},{1},{2}", Convert.ToDouble(Coor.X), Convert.ToDouble(Coor.Y), Convert.ToDouble(Coor.Z));
+			w.WriteLine(string.Format(CultureInfo.InvariantCulture, "point = {0},{1},{2}", Convert.ToDouble(Coor.X), Convert.ToDouble(Coor.Y), Convert.ToDouble(Coor.Z)));
 			w.WriteLine("level_vertex_id = {0}", LevelVertexId);
 			w.WriteLine("distance = {0}", Convert.ToDouble(Distance));
 			w.WriteLine();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 
@@ -61,17 +62,17 @@ namespace StalkerLib.GameGraph
 						char[] delimiters = new char[2] { ',', ',' };
 						string[] val = pair[1].Split(delimiters);
 						LevelPoint = new Point();
-						LevelPoint.X = Convert.ToSingle(val[0]);
-						LevelPoint.Y = Convert.ToSingle(val[1]);
-						LevelPoint.Z = Convert.ToSingle(val[2]);
+						LevelPoint.X = Convert.ToSingle(val[0], CultureInfo.InvariantCulture);
+						LevelPoint.Y = Convert.ToSingle(val[1], CultureInfo.InvariantCulture);
+						LevelPoint.Z = Convert.ToSingle(val[2], CultureInfo.InvariantCulture);
 						break;
 					case "game_point":
 						delimiters = new char[2] { ',', ',' };
 						val = pair[1].Split(delimiters);
 						GamePoint = new Point();
-						GamePoint.X = Convert.ToSingle(val[0]);
-						GamePoint.Y = Convert.ToSingle(val[1]);
-						GamePoint.Z = Convert.ToSingle(val[2]);
+						GamePoint.X = Convert.ToSingle(val[0], CultureInfo.InvariantCulture);
+						GamePoint.Y = Convert.ToSingle(val[1], CultureInfo.InvariantCulture);
+						GamePoint.Z = Convert.ToSingle(val[2], CultureInfo.InvariantCulture);
 						break;
 					case "level_id":
 						LevelId = Convert.ToByte(pair[1]);
@@ -103,8 +104,8 @@ namespace StalkerLib.GameGraph
 
 		public void ExportAsGgtool(StreamWriter w)
 		{
-			w.WriteLine("level_point = {0},{1},{2}", Convert.ToDouble(LevelPoint.X), Convert.ToDouble(LevelPoint.Y), Convert.ToDouble(LevelPoint.Z));
-			w.WriteLine("game_point = {0},{1},{2}", Convert.ToDouble(GamePoint.X), Convert.ToDouble(GamePoint.Y), Convert.ToDouble(GamePoint.Z));
+			w.WriteLine(string.Format(CultureInfo.InvariantCulture, "level_point = {0},{1},{2}", Convert.ToDouble(LevelPoint.X), Convert.ToDouble(LevelPoint.Y), Convert.ToDouble(LevelPoint.Z)));
+			w.WriteLine(string.Format(CultureInfo.InvariantCulture, "game_point = {0},{1},{2}", Convert.ToDouble(GamePoint.X), Convert.ToDouble(GamePoint.Y), Convert.ToDouble(GamePoint.Z)));
 			w.WriteLine("level_id = {0}", LevelId);
 			w.WriteLine("level_vertex_id = {0}", LevelVertexId);
 			w.WriteLine("vertex_type = {0},{1},{2},{3}", Type % 256, (Type >> 8) % 256, (Type >> 16) % 256, (Type >> 24) % 256);
@@ -114,8 +115,8 @@ namespace StalkerLib.GameGraph
 		}
 		public void Export(StreamWriter w)
 		{
-			w.WriteLine("level_point = {0},{1},{2}", Convert.ToDouble(LevelPoint.X), Convert.ToDouble(LevelPoint.Y), Convert.ToDouble(LevelPoint.Z));
-			w.WriteLine("game_point = {0},{1},{2}", Convert.ToDouble(GamePoint.X), Convert.ToDouble(GamePoint.Y), Convert.ToDouble(GamePoint.Z));
+			w.WriteLine(string.Format(CultureInfo.InvariantCulture, "level_point = {0},{1},{2}", Convert.ToDouble(LevelPoint.X), Convert.ToDouble(LevelPoint.Y), Convert.ToDouble(LevelPoint.Z)));
+			w.WriteLine(string.Format(CultureInfo.InvariantCulture, "game_point = {0},{1},{2}", Convert.ToDouble(GamePoint.X), Convert.ToDouble(GamePoint.Y), Convert.ToDouble(GamePoint.Z)));
 			w.WriteLine("level_id = {0}", LevelId);
 			w.WriteLine("level_vertex_id = {0}", LevelVertexId);
 			w.WriteLine("vertex_type = {0},{1},{2},{3}", Type % 256, (Type >> 8) % 256, (Type >> 16) % 256, (Type >> 24) % 256);

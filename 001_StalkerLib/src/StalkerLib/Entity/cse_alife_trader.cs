@@ -1,59 +1,83 @@
 using System;
+using StalkerLib;
 
 namespace StalkerLib.Entity
 {
-    class cse_alife_trader_abstract
+    class cse_alife_trader : cse_alife_dynamic_object_visual
     {
-        public const UInt32 FLAG_INFINITE_AMMO = 1;
-
-        private UInt32 m_money;
-        private uint m_trader_flags;
-        private int m_community_index;
-        private int m_reputation;
-        private int m_rank;
-        private string m_character_profile;
-        private string m_specific_character;
-        private string m_character_name;
-
-        //STATE_READ static members
-        public void STATE_Read(Packet packet, uint size, ushort version)
+        private UInt32 m_tOrdID;
+        private OrderedArtefact[] m_tpOrderedArtefacts;
+        private SupplyData[] m_tSupplies;
+        struct SupplyData
         {
-            if (version > 19)
+            public string ItemSect;
+            public UInt32 Count;
+            public float MinProb;
+            public float MaxProb;
+        }
+        private cse_alife_trader_abstract _trader;
+
+        #region ISpawnable Members
+
+        public override void STATE_Read(Packet packet, uint size)
+        {
+            base.STATE_Read(packet, size);
+            _trader = new cse_alife_trader_abstract();
+            _trader.STATE_Read(packet, size, m_version);
+
+            if (m_version > 35 && m_version < 118)
             {
-                if (version < 108)
-                    packet.r_u32();
-
-                if (version > 62)
-                    m_money = packet.r_u32();
-
-                if (version > 75)
-                {
-                }
-
-                this.m_specific_character = packet.r_sz();
-
-                if (version > 77)
-                    m_trader_flags = packet.r_u32();
-
-                if (version > 81)
-                {
-                }
-
-                if (version > 95)
-                    m_character_profile = packet.r_sz();
-
-                if (version > 85)
-                    m_community_index = packet.r_s32();
-
-                if (version > 86)
-                {
-                    m_rank = packet.r_s32();
-                    m_reputation = packet.r_s32();
-                }
-
-                if (version > 104)
-                    this.m_character_name = packet.r_sz();
+                m_tOrdID = packet.r_u32();
             }
+            if (m_version > 29 && m_version < 118)
+            {
+                UInt32 i, count;
+                count = packet.r_u32();
+                m_tpOrderedArtefacts = new OrderedArtefact[count];
+                for (i = 0; i < m_tpOrderedArtefacts.Length; i++)
+                {
+                    m_tpOrderedArtefacts[i].Section = packet.r_sz();
+                    m_tpOrderedArtefacts[i].TotalCount = packet.r_u32();
+                    UInt32 j, count2;
+                    count2 = packet.r_u32();
+                    m_tpOrderedArtefacts[i].Orders = new ArtefactOrder[count2];
+                    for (j = 0; j < m_tpOrderedArtefacts[i].Orders.Length; j++)
+                    {
+                        m_tpOrderedArtefacts[i].Orders[j].Section = packet.r_sz();
+                        m_tpOrderedArtefacts[i].Orders[j].Count = packet.r_u32();
+                        m_tpOrderedArtefacts[i].Orders[j].Price = packet.r_u32();
+                    }
+                }
+            }
+            if (m_version > 30 && m_version < 118)
+            {
+                UInt32 i, count;
+                count = packet.r_u32();
+                m_tSupplies = new SupplyData[count];
+                for (i = 0; i < m_tSupplies.Length; i++)
+                {
+                    m_tSupplies[i].ItemSect = packet.r_sz();
+                    m_tSupplies[i].Count = packet.r_u32();
+                    m_tSupplies[i].MinProb = packet.r_float();
+                    m_tSupplies[i].MaxProb = packet.r_float();
+                }
+            }
+        }
+
+        #endregion
+
+        struct ArtefactOrder
+        {
+            public string Section;
+            public UInt32 Count;
+            public UInt32 Price;
+        }
+
+        struct OrderedArtefact
+        {
+            public string Section;
+            public UInt32 TotalCount;
+            public ArtefactOrder[] Orders;
         }
     }
 }

@@ -80,7 +80,7 @@ namespace StalkerLib
         public void Import(String file)
         {
             StreamReader r = new StreamReader(new FileStream(file, FileMode.Open));
-            uint cec = 0;
+            uint edgeIndex = 0;
             char[] delim = {'=', ','};
             while (true)
             {
@@ -95,7 +95,7 @@ namespace StalkerLib
                 else if (l.StartsWith("edge_"))
                 {
                     string[] vals = l.Split(delim);
-                    Edges[cec++] = new Edge(Convert.ToUInt16(vals[1]), Convert.ToSingle(vals[2], CultureInfo.InvariantCulture));
+                    Edges[edgeIndex++] = new Edge(Convert.ToUInt16(vals[1]), Convert.ToSingle(vals[2], CultureInfo.InvariantCulture));
                 }
             }
             r.Close();

@@ -14,8 +14,8 @@ namespace StalkerLib.ParticlesLib {
 		private enum ChunkId:uint {
 			Version = 0x1,
 			Name = 0x2,
-			Name2 = 0x07,
-			Name1 = 0x23
+			Sprite = 0x07,
+			Info = 0x23
 		}
 
 		/// <summary>
@@ -48,13 +48,13 @@ namespace StalkerLib.ParticlesLib {
 						Name = c.Reader.r_sz();
 						break;
 					}
-					case ChunkId.Name1:
+					case ChunkId.Info:
 						string s = c.Reader.r_sz();
 						string s2 = c.Reader.r_sz();
 						uint ui1 = c.Reader.r_u32();
 						uint ui2 = c.Reader.r_u32();
 						break;
-					case ChunkId.Name2:
+					case ChunkId.Sprite:
 						string s3 = c.Reader.r_sz();
 						string s4 = c.Reader.r_sz();
 						break;

@@ -19,7 +19,7 @@ namespace StalkerLib
 		private const int PED_CHUNK_INFO				= 0x0023;
 		private const int PED_CHUNK_ACTIONS_IN_EDITOR	= 0x0024;
 		
-		private const int PED_CHUNK_UNKNOWN2			= 0x0025;// Align to path
+		private const int PED_CHUNK_ALIGN_TO_PATH		= 0x0025;// Align to path
 		
 		VersionInfo Info;
 		uint MaxParticles;
@@ -132,7 +132,7 @@ namespace StalkerLib
 						TimeLimit = new TimeLimitChunk(c.Reader);
 						break;
 
-					case PED_CHUNK_UNKNOWN2:
+					case PED_CHUNK_ALIGN_TO_PATH:
 						AlignToPath = new AlignToPathChunk(c.Reader);
 						break;
 
@@ -234,7 +234,7 @@ namespace StalkerLib
 
 			if(AlignToPath != null)
 			{
-				w.open_chunk(PED_CHUNK_UNKNOWN2);
+				w.open_chunk(PED_CHUNK_ALIGN_TO_PATH);
 				AlignToPath.Save(w);
 				w.close_chunk();
 

@@ -300,8 +300,8 @@ namespace StalkerLib {
 							int i = 0;
 							while(f.Reader.BaseStream.Position < end) {
 								c = f.OpenChunk();
-								DummyBlender parser = new DummyBlender(c.Reader, this.Matrices);
-								this.Blenders.Add(parser);
+								DummyBlender blender = new DummyBlender(c.Reader, this.Matrices);
+								this.Blenders.Add(blender);
 								f.CloseChunk();
 								i++;
 							}

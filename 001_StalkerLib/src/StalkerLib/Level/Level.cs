@@ -43,13 +43,13 @@ namespace StalkerLib.Level {
 		void ReadSpatial(Reader r) {
 			Chunk c;
 			while((c=r.open_chunk()) != null) {
-				this.ReadSpatial_(c.Reader);
+				this.ReadSpatialChunk(c.Reader);
 				c.Reader.seek_to_end();
 				c.Close();
 			}
 		}
 
-		void ReadSpatial_(Reader r) {
+		void ReadSpatialChunk(Reader r) {
 			Chunk c;
 			while((c = r.open_chunk()) != null) {
 				uint index = c.Index;

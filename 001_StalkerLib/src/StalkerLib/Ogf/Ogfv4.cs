@@ -161,8 +161,8 @@ namespace StalkerLib.Ogf
 
                     case ChunkIdv4.OGF4_S_MOTION_REFS_1:
                         Motions1 = new List<string>();
-                        var numMotsion = chunk.Reader.r_u32();
-                        for (var i = 0; i < numMotsion; i++)
+                        var numMotions = chunk.Reader.r_u32();
+                        for (var i = 0; i < numMotions; i++)
                         {
                             Motions1.Add(chunk.Reader.r_sz());
                         }

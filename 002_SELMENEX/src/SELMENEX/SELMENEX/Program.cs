@@ -6,7 +6,7 @@ namespace ParticleExtractor
 {
     class Program
     {
-        private delegate void DelegateType(FileInfo fi);
+        private delegate void FileHandler(FileInfo fi);
 
         static void Main(string[] args)
         {
@@ -44,9 +44,9 @@ namespace ParticleExtractor
 
             Array.Sort(names);
 
-            foreach(string fi in names)
+            foreach(string name in names)
             {
-                using (BinaryReader br = new BinaryReader(new FileStream(fi, FileMode.Open)))
+                using (BinaryReader br = new BinaryReader(new FileStream(name, FileMode.Open)))
                 {
                     lib.Objects.Add(new DummyParticle(new Reader(br, (uint)br.BaseStream.Length)));
                 }
@@ -158,7 +158,7 @@ namespace ParticleExtractor
             return path.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
-        private static void EnumAllFiles(DirectoryInfo d, DelegateType func)
+        private static void EnumAllFiles(DirectoryInfo d, FileHandler func)
         {
             FileInfo[] files = d.GetFiles("*.p*", SearchOption.AllDirectories);
             foreach (FileInfo s in files)

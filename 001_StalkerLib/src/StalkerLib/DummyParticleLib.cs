@@ -31,7 +31,6 @@ namespace StalkerLib
 						break;
 					case ChunkId.Effects:
 						long End = f.Reader.BaseStream.Position + c.Size;
-						int i = 0;
 						while (f.Reader.BaseStream.Position < End)
 						{
 							c = f.OpenChunk();
@@ -40,12 +39,10 @@ namespace StalkerLib
 							Objects.Add(part);
 
 							f.CloseChunk();
-							i++;
 						}
 						break;
 					case ChunkId.Groups:
 						End = f.Reader.BaseStream.Position + c.Size;
-						i = 0;
 
 						while (f.Reader.BaseStream.Position < End)
 						{
@@ -54,7 +51,6 @@ namespace StalkerLib
 
 							Objects.Add(part);
 							f.CloseChunk();
-							i++;
 						}
 
 						break;

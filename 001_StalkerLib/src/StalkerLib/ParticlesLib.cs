@@ -49,14 +49,14 @@ namespace StalkerLib.ParticlesLib {
 						break;
 					}
 					case ChunkId.Info:
-						string s = c.Reader.r_sz();
-						string s2 = c.Reader.r_sz();
-						uint ui1 = c.Reader.r_u32();
-						uint ui2 = c.Reader.r_u32();
+						c.Reader.r_sz();
+						c.Reader.r_sz();
+						c.Reader.r_u32();
+						c.Reader.r_u32();
 						break;
 					case ChunkId.Sprite:
-						string s3 = c.Reader.r_sz();
-						string s4 = c.Reader.r_sz();
+						c.Reader.r_sz();
+						c.Reader.r_sz();
 						break;
 					default: {
 						c.Reader.r_bytes((int)c.Size);
@@ -99,25 +99,21 @@ namespace StalkerLib.ParticlesLib {
 					}
 					case ChunkId.Objects: {
 						long end = f.Reader.BaseStream.Position + c.Size;
-						int i = 0;
 						while(f.Reader.BaseStream.Position < end) {
 							c = f.OpenChunk();
 							Particle p = new Particle(c.Reader);
 							this.AddParticle(p);
 							f.CloseChunk();
-							i++;
 						}
 						break;
 					}
 					case ChunkId.ObjectsVer3: {
 						long end = f.Reader.BaseStream.Position + c.Size;
-						int i = 0;
 						while(f.Reader.BaseStream.Position < end) {
 							c = f.OpenChunk();
 							Particle p = new Particle(c.Reader);
 							this.AddParticle(p);
 							f.CloseChunk();
-							i++;
 						}
 						break;
 					}

@@ -297,13 +297,11 @@ namespace StalkerLib {
 						case ChunkId.BLENDERS: {
 							this.Blenders = new List<DummyBlender>();
 							long end = f.Reader.BaseStream.Position + c.Size;
-							int i = 0;
 							while(f.Reader.BaseStream.Position < end) {
 								c = f.OpenChunk();
 								DummyBlender blender = new DummyBlender(c.Reader, this.Matrices);
 								this.Blenders.Add(blender);
 								f.CloseChunk();
-								i++;
 							}
 							break;
 						}

@@ -52,9 +52,8 @@ namespace StalkerLib.Level {
 		void ReadSpatialChunk(Reader r) {
 			Chunk c;
 			while((c = r.open_chunk()) != null) {
-				uint index = c.Index;
-				if(index == 1) {
-					uint i3 = c.Reader.r_u32();
+				if(c.Index == 1) {
+					c.Reader.r_u32();
 				}
 				c.Reader.seek_to_end();
 				c.Close();

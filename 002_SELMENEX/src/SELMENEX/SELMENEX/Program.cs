@@ -55,13 +55,13 @@ namespace ParticleExtractor
             string outName = Path.ChangeExtension(ltx, ".xr.new");
             using (BinaryWriter bw = new BinaryWriter(new FileStream(outName, FileMode.Create)))
             {
-                bw.Write((int)1);
-                bw.Write((int)2);
+                bw.Write(1);
+                bw.Write(2);
                 bw.Write(lib.Version);
 
-                bw.Write((int)3);
+                bw.Write(3);
                 long pos = bw.BaseStream.Position;
-                bw.Write((int)0);
+                bw.Write(0);
 
                 int counter = 0;
 
@@ -82,9 +82,9 @@ namespace ParticleExtractor
 
                 bw.BaseStream.Seek(end, SeekOrigin.Begin);
 
-                bw.Write((int)4);
+                bw.Write(4);
                 pos = bw.BaseStream.Position;
-                bw.Write((int)0);
+                bw.Write(0);
 
                 counter = 0;
 

@@ -19,7 +19,7 @@ namespace StalkerLib
             Version = r.ReadUInt32();
             EdgeCount = r.ReadUInt32();
             VertexCount = r.ReadUInt32();
-            if (Version > 3)
+            if (Version > AiVersion.AI_VERSION_3)
             {
                 LevelGuid = new Guid(r.ReadBytes(16));
                 GameGuid = new Guid(r.ReadBytes(16));
@@ -61,7 +61,7 @@ namespace StalkerLib
             w.Write(Version);
             w.Write(EdgeCount);
             w.Write(VertexCount);
-            if (Version > 3)
+            if (Version > AiVersion.AI_VERSION_3)
             {
                 w.Write(LevelGuid.ToByteArray());
                 w.Write(GameGuid.ToByteArray());

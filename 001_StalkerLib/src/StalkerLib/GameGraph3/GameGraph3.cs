@@ -114,7 +114,7 @@ namespace StalkerLib.GameGraph3
                         {
                             var ai = new LevelAi.LevelAi();
                             ai.Read(fn);
-                            if (ai._header.Version < 10)
+                            if (ai._header.Version < AiVersion.AI_VERSION_10)
                                 ai.WriteAsV10(fn + "10");
                         }
                     }

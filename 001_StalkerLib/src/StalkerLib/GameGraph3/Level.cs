@@ -26,7 +26,7 @@ namespace StalkerLib.GameGraph3
             Id = r.ReadByte();
             r.ReadBytes(3);
 
-            if (version > 3)
+            if (version > AiVersion.AI_VERSION_3)
             {
                 SectionName = "";
                 while (true)

@@ -16,15 +16,15 @@ namespace StalkerLib.LevelAi
         public static AiNode Create(BinaryReader r, UInt32 version)
         {
             AiNode n = new AiNode();
-            if (version >= 10)
+            if (version >= AiVersion.AI_VERSION_10)
             {
                 n.ReadV10(r);
             }
-            else if (version == 8)
+            else if (version == AiVersion.AI_VERSION_8)
             {
                 n.ReadV8(r);
             }
-            else if (version == 3)
+            else if (version == AiVersion.AI_VERSION_3)
             {
                 FVector[] v = new FVector[7];
                 for (int i = 0; i < v.Length; i++)
@@ -50,7 +50,7 @@ namespace StalkerLib.LevelAi
 
         public void Write(BinaryWriter w, uint version)
         {
-            if (version >= 10)
+            if (version >= AiVersion.AI_VERSION_10)
             {
                 WriteV10(w);
             }

@@ -19,7 +19,7 @@ namespace StalkerLib.LevelAi
             Size = r.ReadSingle();
             SizeY = r.ReadSingle();
             Box = new FBox(r);
-            if (Version > 3)
+            if (Version > AiVersion.AI_VERSION_3)
             {
                 Id = new Guid(r.ReadBytes(0x10));
             }

@@ -27,7 +27,7 @@ namespace StalkerLib.LevelAi
         public void WriteAsV8(string file)
         {
             BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
-            _header.Version = 8;
+            _header.Version = AiVersion.AI_VERSION_8;
             _header.Write(w);
             for (int i = 0; i < _nodes.Length; i++)
                 _nodes[i].Write(w, _header.Version);
@@ -37,7 +37,7 @@ namespace StalkerLib.LevelAi
         public void WriteAsV10(string file)
         {
             BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
-            _header.Version = 10;
+            _header.Version = AiVersion.AI_VERSION_10;
             _header.Write(w);
             for (int i = 0; i < _nodes.Length; i++)
                 _nodes[i].Write(w, _header.Version);

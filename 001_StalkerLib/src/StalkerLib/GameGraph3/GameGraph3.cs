@@ -346,9 +346,11 @@ namespace StalkerLib.GameGraph3
                 if (_crossTables[i] == null && _vertexes.Exists(it => it.LevelId == Levels[i].Id && it.Nodes != null))
                     GenerateCrossTable(i);
                 if (_crossTables[i] != null)
-                using (BinaryWriter bw = new BinaryWriter(new FileStream(dir + "\\gg_" + fn + ".gct", FileMode.Create)))
                 {
-                    _crossTables[i].WriteV9(bw);
+                    using (BinaryWriter bw = new BinaryWriter(new FileStream(dir + "\\gg_" + fn + ".gct", FileMode.Create)))
+                    {
+                        _crossTables[i].WriteV9(bw);
+                    }
                 }
             }
         }

@@ -26,9 +26,9 @@ namespace StalkerLib.GameGraph3
             Id = r.ReadByte();
             r.ReadBytes(3);
 
+            SectionName = "";
             if (version > AiVersion.AI_VERSION_3)
             {
-                SectionName = "";
                 while (true)
                 {
                     char c = r.ReadChar();
@@ -38,8 +38,6 @@ namespace StalkerLib.GameGraph3
                 }
                 LevelGuid = new System.Guid(r.ReadBytes(0x10));
             }
-            else
-                SectionName = "";
         }
 
         public void Save(BinaryWriter w)

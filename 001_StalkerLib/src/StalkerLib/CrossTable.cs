@@ -40,7 +40,7 @@ namespace StalkerLib
         }
         public void WriteV9(BinaryWriter w)
         {
-            w.Write((uint)((_header.Version > AiVersion.AI_VERSION_3 ? 48 : 16) + Edges.Length*6));
+            w.Write((uint)(4 + _header.Size + Edges.Length*6));
             _header.Write(w);
             for (int i = 0; i < Edges.Length; i++)
             {
@@ -53,7 +53,7 @@ namespace StalkerLib
             BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
             UInt32 vl = 0;
             w.Write(vl);
-            vl = _header.Version > AiVersion.AI_VERSION_3 ? 12u + 32 : 12;
+            vl = _header.Size;
             w.Write(vl);
             _header.Write(w);
             vl = 1;

@@ -56,6 +56,10 @@ namespace StalkerLib
                 }
             }
         }
+        public uint Size
+        {
+            get { return Version > AiVersion.AI_VERSION_3 ? 12u + 32 : 12; }
+        }
         public void Write(BinaryWriter w)
         {
             w.Write(Version);

@@ -56,6 +56,12 @@ namespace StalkerLib.Tests
             return path;
         }
 
+        // Throws while any stream still holds the file open.
+        public static void AssertClosed(string path)
+        {
+            new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+        }
+
         public static byte[] Saved(Action<Writer> save)
         {
             return Make(w => save(new Writer(w)));

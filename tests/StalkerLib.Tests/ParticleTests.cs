@@ -74,7 +74,8 @@ namespace StalkerLib.Tests
         public void Load_ReadsEffectsWithTheirActionsAndGroups()
         {
             DummyParticleLib lib = new DummyParticleLib();
-            lib.Load(File(ParticlesXr));
+            string path = File(ParticlesXr);
+            lib.Load(path);
 
             Assert.Equal(1, lib.Version);
             Assert.Equal(new[] { "a", "b", "g" }, lib.Objects.ConvertAll(o => o.Name));
@@ -84,6 +85,7 @@ namespace StalkerLib.Tests
             Assert.IsType<SinkVelocityParticleAction>(a.Actions[0]);
             Assert.IsType<TargetColorParticleAction>(a.Actions[1]);
             Assert.Equal(3, Assert.IsType<DummyParticle>(lib.Objects[2]).Type);
+            AssertClosed(path);
         }
 
         [Fact]

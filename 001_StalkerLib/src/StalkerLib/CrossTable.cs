@@ -12,7 +12,7 @@ namespace StalkerLib
 
         public void Read(String file)
         {
-            ChunkedFile f = new ChunkedFile(file);
+            using ChunkedFile f = new ChunkedFile(file);
             Chunk c=f.OpenChunk();
             if (c.Index == 0) //header
                 _header = new Header(f.Reader);
@@ -50,7 +50,7 @@ namespace StalkerLib
         }
         public void Write(String file)
         {
-            BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
+            using BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
             UInt32 vl = 0;
             w.Write(vl);
             vl = _header.Size;
@@ -69,7 +69,7 @@ namespace StalkerLib
         }
         public void Export(String file)
         {
-            StreamWriter w = new StreamWriter(new FileStream(file, FileMode.Create));
+            using StreamWriter w = new StreamWriter(new FileStream(file, FileMode.Create));
             _header.Export(w);
             for (int i = 0; i < Edges.Length; i++)
             {
@@ -79,7 +79,7 @@ namespace StalkerLib
         }
         public void Import(String file)
         {
-            StreamReader r = new StreamReader(new FileStream(file, FileMode.Open));
+            using StreamReader r = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read));
             uint edgeIndex = 0;
             char[] delim = {'=', ','};
             while (true)

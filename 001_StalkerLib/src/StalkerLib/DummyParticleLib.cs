@@ -18,7 +18,7 @@ namespace StalkerLib
 
 		public void Load(string fileName)
 		{
-			ChunkedFile f =  new ChunkedFile(fileName);
+			using ChunkedFile f =  new ChunkedFile(fileName);
 			Objects = new List<DummyParticle>();
 
 			Chunk c;

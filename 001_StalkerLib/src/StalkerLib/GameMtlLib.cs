@@ -30,7 +30,7 @@ namespace StalkerLib
 
         public GameMtlLib(string filename)
         {
-            ChunkedFile io = new ChunkedFile(filename);
+            using ChunkedFile io = new ChunkedFile(filename);
             while (true)
             {
                 Chunk c = io.OpenChunk();

@@ -121,7 +121,7 @@ namespace StalkerLib
 
         internal void Import(string filename)
         {
-            IniDocument doc = new IniDocument(new StreamReader(new FileStream(filename, FileMode.Open), Encoding.GetEncoding(1251)));
+            IniDocument doc = new IniDocument(new StreamReader(new FileStream(filename, FileMode.Open, FileAccess.Read), Encoding.GetEncoding(1251)));
             IniSection s = doc.Sections["general"];
             this.StepSounds     = s.GetValue("StepSounds");
             this.Mtl0           = Convert.ToUInt32( s.GetValue("Mtl0") );

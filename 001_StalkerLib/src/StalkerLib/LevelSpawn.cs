@@ -10,7 +10,7 @@ namespace StalkerLib {
 		public void Read(string file) {
 
 			this._objects = new List<cse_abstract>();
-			ChunkedFile f = new ChunkedFile(file);
+			using ChunkedFile f = new ChunkedFile(file);
 			while(true) {
 				Chunk c = f.OpenChunk();
 				if(c == null) break;

@@ -129,7 +129,7 @@ namespace StalkerLib.ParticlesLib {
 		}
 
 		public void Export(string fileName) {
-			StreamWriter w = new StreamWriter(new FileStream(fileName,FileMode.Create));
+			using StreamWriter w = new StreamWriter(new FileStream(fileName,FileMode.Create));
 			w.WriteLine("version = {0}",this.Version);
 			for(int i=0;i<this.Objects.Count;i++) {
 				w.WriteLine();

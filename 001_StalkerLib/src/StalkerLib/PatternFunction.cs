@@ -26,7 +26,7 @@ namespace StalkerLib
 
         public PatternFunction(String fileName)
         {
-            using (var r = new BinaryReader(new FileStream(fileName, FileMode.Open)))
+            using (var r = new BinaryReader(new FileStream(fileName, FileMode.Open, FileAccess.Read)))
             {
                 Version = r.ReadUInt32();
                 dummy = r.ReadUInt32();

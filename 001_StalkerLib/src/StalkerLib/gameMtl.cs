@@ -228,7 +228,7 @@ namespace StalkerLib
 
         public void Import(string filename)
         {
-            IniDocument doc = new IniDocument(new StreamReader(new FileStream(filename, FileMode.Open), Encoding.GetEncoding(1251)));
+            IniDocument doc = new IniDocument(new StreamReader(new FileStream(filename, FileMode.Open, FileAccess.Read), Encoding.GetEncoding(1251)));
             IniSection sect = doc.Sections["general"];
             this.Id = Convert.ToUInt32(sect.GetValue("Id"));
             this.Name = sect.GetValue("Name");

@@ -107,7 +107,7 @@ namespace StalkerLib.CrossTable
 
 		public void Read(String file)
 		{
-			var cf = new ChunkedFile(file);
+			using var cf = new ChunkedFile(file);
 			var ch = cf.OpenChunk();
 			if (ch.Index == 0) this._header = new Header(cf.Reader);
 			cf.CloseChunk();
@@ -122,7 +122,7 @@ namespace StalkerLib.CrossTable
 
 		public void Write(String file)
 		{
-			var w = new BinaryWriter(new FileStream(file, FileMode.Create));
+			using var w = new BinaryWriter(new FileStream(file, FileMode.Create));
 
 			UInt32 idx = 0;
 			w.Write(idx);
@@ -151,7 +151,7 @@ namespace StalkerLib.CrossTable
 		/// </summary>
 		public void Export(String file)
 		{
-			var sw = new StreamWriter(new FileStream(file, FileMode.Create));
+			using var sw = new StreamWriter(new FileStream(file, FileMode.Create));
 			this._header.Export(sw);
 
 			for (int i = 0; i < _edges.Length; i++)
@@ -165,7 +165,7 @@ namespace StalkerLib.CrossTable
 		/// </summary>
 		public void Import(String file)
 		{
-			var sr = new StreamReader(new FileStream(file, FileMode.Open));
+			using var sr = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read));
 			int edge = 0;
 			char[] tch = { '=', ',', ',' };
 			while (true)

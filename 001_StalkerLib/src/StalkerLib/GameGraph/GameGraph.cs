@@ -19,7 +19,7 @@ namespace StalkerLib.GameGraph
 
 		public void Read(string file)
 		{
-			BinaryReader r = new BinaryReader(new FileStream(file, FileMode.Open));
+			using BinaryReader r = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read));
 
 			_header = new Header(r);
 			
@@ -72,7 +72,7 @@ namespace StalkerLib.GameGraph
 
 		public void Save(string file)
 		{
-			BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
+			using BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
 
 			_header.Save(w);
 
@@ -91,7 +91,7 @@ namespace StalkerLib.GameGraph
 			string unknown = Path.GetDirectoryName(file) + "\\unknown.bin";
 			if (File.Exists(unknown))
 			{
-				using (BinaryReader r = new BinaryReader(new FileStream(unknown, FileMode.Open)))
+				using (BinaryReader r = new BinaryReader(new FileStream(unknown, FileMode.Open, FileAccess.Read)))
 				{
 					byte[] un = r.ReadBytes((int)r.BaseStream.Length);
 					w.Write(un);
@@ -103,7 +103,7 @@ namespace StalkerLib.GameGraph
 
 		public void ExportAsGgtool(string outFile)
 		{
-			StreamWriter w = new StreamWriter(new FileStream(outFile, FileMode.Create));
+			using StreamWriter w = new StreamWriter(new FileStream(outFile, FileMode.Create));
 
 			w.WriteLine("[header]");
 			_header.ExportAsGgtool(w);
@@ -134,19 +134,20 @@ namespace StalkerLib.GameGraph
 
 		public void Export(string dir)
 		{
-			StreamWriter w = new StreamWriter(new FileStream(dir + "gg_all.ltx", FileMode.Create));
-
-			w.WriteLine("[header]");
-			_header.Export(w);
-			w.WriteLine("[levels]");
-			for (int i = 0; i < _levels.Length; i++)
-				w.WriteLine("{0}", "gg_" + _levels[i].Name.Replace('\\', '_') + ".ltx");
-			w.Close();
+			using (StreamWriter w = new StreamWriter(new FileStream(dir + "gg_all.ltx", FileMode.Create)))
+			{
+				w.WriteLine("[header]");
+				_header.Export(w);
+				w.WriteLine("[levels]");
+				for (int i = 0; i < _levels.Length; i++)
+					w.WriteLine("{0}", "gg_" + _levels[i].Name.Replace('\\', '_') + ".ltx");
+				w.Close();
+			}
 
 			for (int l = 0; l < _levels.Length; l++)
 			{
 				string name = _levels[l].Name.Replace('\\', '_');
-				w = new StreamWriter(new FileStream(dir+"gg_"+name+".ltx", FileMode.Create));
+				using StreamWriter w = new StreamWriter(new FileStream(dir+"gg_"+name+".ltx", FileMode.Create));
 				_levels[l].Export(w);
 				for (int i = 0; i < _vertexes.Count; i++)
 				{
@@ -174,7 +175,7 @@ namespace StalkerLib.GameGraph
 		public void Import(string dir, string newlevel)
 		{
 			Console.Write("source files reading");
-			StreamReader r = new StreamReader(new FileStream(dir + "gg_all.ltx", FileMode.Open));
+			using StreamReader r = new StreamReader(new FileStream(dir + "gg_all.ltx", FileMode.Open, FileAccess.Read));
 			List<string> files = new List<string>();
 			while (true)
 			{
@@ -247,7 +248,7 @@ namespace StalkerLib.GameGraph
 
 		private void ImportLevel(string file, Dictionary<byte, Level> levels, Dictionary<int, Vertex> vertexes, Dictionary<int, Edge> edges, Dictionary<int, LevelPoint> points)
 		{
-			StreamReader r = new StreamReader(new FileStream(file, FileMode.Open));
+			using StreamReader r = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read));
 			
 			int iVertex = -1;
 			byte lId = 255;

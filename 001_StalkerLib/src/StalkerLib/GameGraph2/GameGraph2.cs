@@ -11,7 +11,7 @@ namespace StalkerLib.GameGraph2
 
         public GameGraph2(string file)
         {
-            var r = new BinaryReader(new FileStream(file, FileMode.Open));
+            using var r = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read));
             _header = new Header(r);
 
             _levels = new Level[_header.LevelCount];
@@ -38,7 +38,7 @@ namespace StalkerLib.GameGraph2
 
         public void Save(string file)
         {
-            var w = new BinaryWriter(new FileStream(file, FileMode.Create));
+            using var w = new BinaryWriter(new FileStream(file, FileMode.Create));
             _header.LevelPointCount = CalcLevelPointCount();
             _header.EdgeCount = CalcEdgeCount();
             _header.Save(w);

@@ -16,7 +16,7 @@ namespace StalkerLib.GameGraph3
 
         public GameGraph3(string file)
         {
-            using (var r = new BinaryReader(new FileStream(file, FileMode.Open)))
+            using (var r = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read)))
             {
                 _header = new Header(r);
 
@@ -320,17 +320,19 @@ namespace StalkerLib.GameGraph3
 
         public void Export(string dir)
         {
-            StreamWriter w = new StreamWriter(new FileStream(dir + "\\gg_all.ltx", FileMode.Create));
-            w.WriteLine("[header]");
-            _header.Export(w);
-            w.WriteLine("[levels]");
-            for (int i = 0; i < Levels.Count; i++)
-                w.WriteLine("{0}", "gg_" + Levels[i].Name + ".ltx");
-            w.Close();
+            using (StreamWriter w = new StreamWriter(new FileStream(dir + "\\gg_all.ltx", FileMode.Create)))
+            {
+                w.WriteLine("[header]");
+                _header.Export(w);
+                w.WriteLine("[levels]");
+                for (int i = 0; i < Levels.Count; i++)
+                    w.WriteLine("{0}", "gg_" + Levels[i].Name + ".ltx");
+                w.Close();
+            }
             for (int i = 0; i < Levels.Count; i++)
             {
                 string fn = Levels[i].Name.Replace('\\', '_').Replace('/', '_');
-                w = new StreamWriter(new FileStream(dir + "\\gg_" + fn + ".ltx", FileMode.Create));
+                using StreamWriter w = new StreamWriter(new FileStream(dir + "\\gg_" + fn + ".ltx", FileMode.Create));
                 Levels[i].Export(w);
                 // выводим все вершины
                 for (int j = 0; j < _vertexes.Count; j++)

@@ -13,7 +13,7 @@ namespace StalkerLib.Level {
 		string[] textures;
 
 		public Level(string levelPath) {
-			ChunkedFile file = new ChunkedFile(levelPath+"level");
+			using ChunkedFile file = new ChunkedFile(levelPath+"level");
 
 			while(true) {
 				Chunk c = file.OpenChunk();

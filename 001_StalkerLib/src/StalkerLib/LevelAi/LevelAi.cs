@@ -12,7 +12,7 @@ namespace StalkerLib.LevelAi
 
         public void Read(string file)
         {
-            BinaryReader r = new BinaryReader(new FileStream(file, FileMode.Open));
+            using BinaryReader r = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read));
             _header = new Header(r);
             _nodes = new AiNode[_header.NodeCount];
 
@@ -26,7 +26,7 @@ namespace StalkerLib.LevelAi
 
         public void WriteAsV8(string file)
         {
-            BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
+            using BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
             _header.Version = AiVersion.AI_VERSION_8;
             _header.Write(w);
             for (int i = 0; i < _nodes.Length; i++)
@@ -36,7 +36,7 @@ namespace StalkerLib.LevelAi
 
         public void WriteAsV10(string file)
         {
-            BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
+            using BinaryWriter w = new BinaryWriter(new FileStream(file, FileMode.Create));
             _header.Version = AiVersion.AI_VERSION_10;
             _header.Write(w);
             for (int i = 0; i < _nodes.Length; i++)

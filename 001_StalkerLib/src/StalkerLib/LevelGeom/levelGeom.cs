@@ -11,7 +11,7 @@ namespace StalkerLib.LevelGeom
 
         public LevelGeom(string levelPath)
         {
-            ChunkedFile f = new ChunkedFile(Path.Combine(levelPath, @"level.geom"));
+            using ChunkedFile f = new ChunkedFile(Path.Combine(levelPath, @"level.geom"));
             for (;;)
             {
                 Chunk c = f.OpenChunk();

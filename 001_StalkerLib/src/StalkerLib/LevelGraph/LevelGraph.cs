@@ -14,7 +14,7 @@ namespace StalkerLib.LevelGraph
 
         public void Read(string file)
         {
-            BinaryReader r = new BinaryReader(new FileStream(file, FileMode.Open));
+            using BinaryReader r = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read));
 
             Version = r.ReadByte();
             VertexCount = r.ReadUInt16();

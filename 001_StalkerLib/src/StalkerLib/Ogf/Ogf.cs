@@ -69,7 +69,7 @@ namespace StalkerLib.Ogf
 
         public void Read(string filename)
         {
-            ChunkedFile fcf = new ChunkedFile(filename);
+            using ChunkedFile fcf = new ChunkedFile(filename);
 
             while (true)
             {

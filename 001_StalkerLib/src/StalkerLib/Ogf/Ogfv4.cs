@@ -113,7 +113,7 @@ namespace StalkerLib.Ogf
 
         public void Read(string filename)
         {
-            var chunkedFile = new ChunkedFile(filename);
+            using var chunkedFile = new ChunkedFile(filename);
             this.Read(new Reader(chunkedFile.Reader, (uint)chunkedFile.Reader.BaseStream.Length));
         }
 

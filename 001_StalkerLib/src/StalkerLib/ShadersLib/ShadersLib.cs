@@ -39,7 +39,7 @@ namespace StalkerLib.ShadersLib
 
         public void Load(string fileName)
         {
-            var cf = new ChunkedFile(fileName);
+            using var cf = new ChunkedFile(fileName);
 
             while (true)
             {

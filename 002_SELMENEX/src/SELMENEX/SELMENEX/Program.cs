@@ -46,7 +46,7 @@ namespace ParticleExtractor
 
             foreach(string name in names)
             {
-                using (BinaryReader br = new BinaryReader(new FileStream(name, FileMode.Open)))
+                using (BinaryReader br = new BinaryReader(new FileStream(name, FileMode.Open, FileAccess.Read)))
                 {
                     lib.Objects.Add(new DummyParticle(new Reader(br, (uint)br.BaseStream.Length)));
                 }
